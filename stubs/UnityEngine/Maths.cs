@@ -36,6 +36,7 @@ namespace UnityEngine
         public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public override bool Equals(object other) { return other is Vector3 v && this == v; }
+        // Near-equal vectors must hash alike, so all share one hash.
         public override int GetHashCode() { return 0; }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
