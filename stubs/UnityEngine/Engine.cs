@@ -55,14 +55,14 @@ namespace UnityEngine
         public static void Step(params string[] keys) {
             if (loading) {
                 loading = false;
-                foreach (MonoBehaviour m in Behaviours()) { Enabled(m); }
+                foreach (MonoBehaviour m in Live<MonoBehaviour>()) { Enabled(m); }
             }
             heard.Clear();
             Input.heldBefore = Input.held;
             Input.held = new HashSet<string>(keys);
-            foreach (MonoBehaviour m in Behaviours()) { Begin(m); }
+            foreach (MonoBehaviour m in Live<MonoBehaviour>()) { Begin(m); }
             Physics();
-            foreach (MonoBehaviour m in Behaviours()) {
+            foreach (MonoBehaviour m in Live<MonoBehaviour>()) {
                 if (m.enabled && m.gameObject.activeInHierarchy) {
                     Begin(m);
                     Send(m, "Update");
@@ -84,8 +84,9 @@ namespace UnityEngine
             frame++;
         }
 
-        private static MonoBehaviour[] Behaviours() {
-            return objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<MonoBehaviour>()).ToArray();
+        // The components of this kind on the objects active in the scene, as they are now.
+        private static List<T> Live<T>() {
+            return objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToList();
         }
 
         private static void Begin(MonoBehaviour m) {
@@ -125,24 +126,20 @@ namespace UnityEngine
             method?.Invoke(m, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : new[] { arg }, null);
         }
 
-        private static List<T> Active<T>() where T : Behaviour {
-            return objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).Where(c => c.enabled).ToList();
-        }
-
         /// <summary>
         /// Moves every body, puts each hinged body back on its anchor, then tells the colliders
         /// that began or stopped touching.
         /// </summary>
         private static void Physics() {
-            foreach (Rigidbody2D body in objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<Rigidbody2D>()).ToList()) {
+            foreach (Rigidbody2D body in Live<Rigidbody2D>()) {
                 body.Step(Time.deltaTime);
             }
-            foreach (HingeJoint2D j in Active<HingeJoint2D>()) {
+            foreach (HingeJoint2D j in Live<HingeJoint2D>().Where(j => j.enabled)) {
                 if (j.connectedBody != null) {
                     j.transform.position += j.connectedBody.transform.TransformPoint(j.connectedAnchor) - j.transform.TransformPoint(j.anchor);
                 }
             }
-            List<CircleCollider2D> colliders = Active<CircleCollider2D>();
+            List<CircleCollider2D> colliders = Live<CircleCollider2D>().Where(c => c.enabled).ToList();
             HashSet<(CircleCollider2D, CircleCollider2D)> now = new HashSet<(CircleCollider2D, CircleCollider2D)>();
             for (int i = 0; i < colliders.Count; i++) {
                 for (int k = i + 1; k < colliders.Count; k++) {
