@@ -167,7 +167,7 @@ public class DriveCactus : MonoBehaviour
         // Removes every hinge so stuck bugs fall off.
         HingeJoint2D j = gameObject.GetComponent<HingeJoint2D>();
         while (j != null) {
-            Destroy(j);
+            DestroyImmediate(j);
             j = gameObject.GetComponent<HingeJoint2D>();
         }
         

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -45,7 +46,10 @@ public class JobTests
     {
         DriveCactus cactus = Fresh().cacti[0];
         Dry(cactus);
-        Engine.Step();
+        // A hinge on the cactus itself comes off at restart, and restart goes on.
+        cactus.gameObject.AddComponent<HingeJoint2D>();
+        Assert.True(Task.Run(() => Engine.Step()).Wait(5000), "restart never ended");
+        Assert.Null(cactus.GetComponent<HingeJoint2D>());
         Assert.True(cactus.dead);
         Place(cactus, 0, 5);
         Run(120);

@@ -27,6 +27,12 @@ namespace UnityEngine
             Engine.doomed.Add(obj);
         }
 
+        // Only components are destroyed at once here; the game never does it to an object.
+        public static void DestroyImmediate(Object obj) {
+            Component c = (Component)obj;
+            c.gameObject.components.Remove(c);
+        }
+
         // Only one scene is ever loaded, so there is nothing to survive.
         public static void DontDestroyOnLoad(Object obj) {
         }
