@@ -25,11 +25,11 @@ public class BugDie : MonoBehaviour
         // One slot per direct child plus a final slot for this object's own renderer.
         renderers = new SpriteRenderer[transform.childCount + 1];
         int id = 0;
-        foreach (Transform t in transform) {
-            renderers[id] = t.gameObject.GetComponent<SpriteRenderer>();
+        foreach (Transform child in transform) {
+            renderers[id] = child.gameObject.GetComponent<SpriteRenderer>();
             
             // Line-of-sight children are switched off so a dying bug stops detecting players.
-            if(t.gameObject.tag == "LineOfSight") { t.gameObject.SetActive(false); }
+            if(child.gameObject.tag == "LineOfSight") { child.gameObject.SetActive(false); }
             id++;
         }
         renderers[transform.childCount] = gameObject.GetComponent<SpriteRenderer>();
@@ -40,7 +40,7 @@ public class BugDie : MonoBehaviour
     void Update()
     {
         // A 0.01 lerp per frame grows the bug toward scale 3 while it inflates.
-        transform.localScale = Vector3.Lerp(transform.localScale, new Vector3(1,1,1) * 3, 0.01f);
+        transform.localScale = Vector3.Lerp(transform.localScale, Vector3.one * 3, 0.01f);
         
         t += Time.deltaTime;
         
