@@ -110,7 +110,7 @@ public class DriveCactus : MonoBehaviour
         
         float w = 0;
         
-        for (int i = 0; i != 4; i++) {
+        for (int i = 0; i != water.Length; i++) {
             // Each side's graphic shrinks and wilts in proportion to its water.
             cactusGraphics[i].transform.localScale = Vector3.Lerp(Vector3.zero, graphicStartScale, water[i]);
             
@@ -127,7 +127,6 @@ public class DriveCactus : MonoBehaviour
                 audio.clip = slurps[UnityEngine.Random.Range(0, slurps.Length)];
                 audio.Play();
             }
-        } else {
         }
         
         // The face goes from frame 0 at full water (4) to the last frame at none; e.g. total 2
@@ -210,7 +209,7 @@ public class DriveCactus : MonoBehaviour
             
         if (floodCondition) { return false; }
         
-        for (int i = 0; i != 4; i++) {
+        for (int i = 0; i != water.Length; i++) {
             // E.g. amt 0.3 with three unfilled sides moves each by 0.1; full sides stay at 1.
             water[i] = Mathf.MoveTowards(water[i], 1, amt/avail);
         }
