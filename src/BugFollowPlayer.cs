@@ -66,8 +66,8 @@ public class BugFollowPlayer : MonoBehaviour
             rigidbody2D.AddTorque(Mathf.Sign(Mathf.DeltaAngle(transform.eulerAngles.z, angle)) * 2 );
             rigidbody2D.AddForce(transform.up * movementSpeed);
             
-            // Beyond maxDist the bug gives up; Update keeps running until the coroutine disables
-            // it, so the coroutine may start on several frames.
+            // Beyond maxDist the bug gives up; waitForQuery clears completedStartAnim at once, so
+            // it starts only once.
             if (Vector3.Distance(target.position, transform.position) > maxDist) {
                 Debug.Log (Vector3.Distance(target.position, transform.position));
                 StartCoroutine(waitForQuery());
